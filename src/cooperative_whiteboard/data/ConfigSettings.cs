@@ -8,7 +8,7 @@ namespace cooperative_whiteboard.data
 {
     public class ConfigSettings
     {
-        const string ConfigFile_Name = ".\\coop_wb_config.xml";
+        const string ConfigFile_Name = "coop_wb_config.xml";
 
         const string RootNode_Name = "Configuration";
 

@@ -281,7 +281,7 @@ namespace cooperative_whiteboard.data
             result.AppendFormat("<wb:{0},{1};", 
                 pb.Size.Width.ToString("X3"), 
                 pb.Size.Height.ToString("X3"));
-            foreach (var str in strokes)
+            foreach (var str in strokes.Reverse())
             {
                 result.Append(str.ToString());
             }
@@ -343,7 +343,7 @@ namespace cooperative_whiteboard.data
             xmlData.Add(new XAttribute("Height", pb.Size.Height));
             xmlData.Add(new XAttribute("IMG_filename", pic));
 
-            foreach (var stroke in strokes)
+            foreach (var stroke in strokes.Reverse())
             {
                 xmlData.Add(stroke.ToXML());
             }

@@ -257,7 +257,7 @@ namespace cooperative_whiteboard.remote_comms
                     break;
 
                 case CW_Command.CW_RequestPreviousMSG:
-                    if (source.last_data_sent.command != CW_Command.CW_RequestNextChunk)
+                    if (source.last_data_sent.command != CW_Command.CW_FileChunk)
                         break;
 
                     //Send the last file chunk again

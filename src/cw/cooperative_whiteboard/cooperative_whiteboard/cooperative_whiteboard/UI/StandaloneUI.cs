@@ -292,7 +292,7 @@ namespace cooperative_whiteboard
                     {
                         remote_session.SendSync();
 
-                        file_info_data fileinfo = GetFileinfo(map_area.Picture());
+                        file_info_data fileinfo = map_area.Picture() != null ? GetFileinfo(map_area.Picture()) : new file_info_data();
 
                         ((HostSession)remote_session).SendFileInfo(fileinfo);
                     }
@@ -482,7 +482,7 @@ namespace cooperative_whiteboard
 
                    foreach (String dir in dirs)
                    {
-                       filename_to_use = dir + "\\" + remote_name;
+                       filename_to_use = Path.Combine(dir, remote_name);
                        if (File.Exists(filename_to_use))
                        {
                            file_info_data local_fileinfo = GetFileinfo(filename_to_use);
@@ -518,7 +518,7 @@ namespace cooperative_whiteboard
                        else if (dialogResult == DialogResult.No)
                        {
                            valid_file = true;
-                           ((ClientSession)remote_session).RequestFile(stored_config.DownloadDir() + "\\" + remote_name);
+                           ((ClientSession)remote_session).RequestFile(Path.Combine(stored_config.DownloadDir(), remote_name));
                            return;
                        }
                        else if (dialogResult == DialogResult.Cancel)

@@ -1,0 +1,69 @@
+namespace cooperative_whiteboard.data
+{
+    partial class AboutForm
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.Name_label = new System.Windows.Forms.Label();
+            this.Version_label = new System.Windows.Forms.Label();
+            this.OK_button = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // Name_label
+            // 
+            this.Name_label.AutoSize = true;
+            this.Name_label.Location = new System.Drawing.Point(12, 15);
+            this.Name_label.Name = "Name_label";
+            this.Name_label.Text = "Cooperative whiteboard";
+            // 
+            // Version_label
+            // 
+            this.Version_label.AutoSize = true;
+            this.Version_label.Location = new System.Drawing.Point(12, 40);
+            this.Version_label.Name = "Version_label";
+            // 
+            // OK_button
+            // 
+            this.OK_button.Location = new System.Drawing.Point(137, 70);
+            this.OK_button.Name = "OK_button";
+            this.OK_button.Size = new System.Drawing.Size(75, 23);
+            this.OK_button.TabIndex = 0;
+            this.OK_button.Text = "OK";
+            this.OK_button.Click += new System.EventHandler(this.OK_button_Click);
+            // 
+            // AboutForm
+            // 
+            this.AcceptButton = this.OK_button;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(224, 105);
+            this.Controls.Add(this.Name_label);
+            this.Controls.Add(this.Version_label);
+            this.Controls.Add(this.OK_button);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "AboutForm";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "About";
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        private System.Windows.Forms.Label Name_label;
+        private System.Windows.Forms.Label Version_label;
+        private System.Windows.Forms.Button OK_button;
+    }
+}
