@@ -77,7 +77,7 @@ namespace cooperative_whiteboard.Tests
             return client;
         }
 
-        /// Clients leave first, then the host stops listening
+        // Clients leave first, then the host stops listening
         public static void Close(HostSession host, params ClientSession[] clients)
         {
             foreach (ClientSession client in clients)
@@ -87,7 +87,7 @@ namespace cooperative_whiteboard.Tests
             host.Dispose();
         }
 
-        /// Pumps this thread's messages (the sessions Invoke onto it) until the condition holds
+        // Pumps this thread's messages (the sessions Invoke onto it) until the condition holds
         public static void WaitFor(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(15);
@@ -99,8 +99,8 @@ namespace cooperative_whiteboard.Tests
             }
         }
 
-        /// Answers the modal dialogs that open over main: a file dialog gets file_name and Open,
-        /// a message box has its text added to messages and is answered with button
+        // Answers the modal dialogs that open over main: a file dialog gets file_name and Open,
+        // a message box has its text added to messages and is answered with button
         public static System.Windows.Forms.Timer AnswerDialogs(Form main, string file_name, List<string> messages, string button)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -152,7 +152,7 @@ namespace cooperative_whiteboard.Tests
             return form.Controls.Find(name, true)[0];
         }
 
-        /// What the host announces for a file, its hash written as StandaloneUI.GetFileinfo writes it
+        // What the host announces for a file, its hash written as StandaloneUI.GetFileinfo writes it
         public static file_info_data Info(string path)
         {
             byte[] content = File.ReadAllBytes(path);

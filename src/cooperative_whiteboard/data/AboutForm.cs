@@ -5,9 +5,9 @@ namespace cooperative_whiteboard.data
 {
     public partial class AboutForm : Form
     {
-        ///<summary>
+        /// <summary>
         /// Shows the program's name and version
-        ///</summary>
+        /// </summary>
         public AboutForm()
         {
             InitializeComponent();

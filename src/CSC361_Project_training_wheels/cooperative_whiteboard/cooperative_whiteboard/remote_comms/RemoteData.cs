@@ -64,8 +64,8 @@ namespace cooperative_whiteboard.remote_comms
     /// </summary>
     public class CW_RemoteData
     {
-        public const int PacketSize = 4096;
-        public const int HeaderSize = 28;
+        private const int PacketSize = 4096;
+        private const int HeaderSize = 28;
         private const int ChecksumOffset = 12;
         private const int ChecksumSize = 16;
 

@@ -5,9 +5,9 @@ namespace cooperative_whiteboard
 {
     static class Program
     {
-        ///<summary>
+        /// <summary>
         /// The main entry point for the application.
-        ///</summary>
+        /// </summary>
         [STAThread]
         static void Main()
         {

@@ -8,9 +8,9 @@ namespace cooperative_whiteboard
     {
         ConfigSettings stored_config;
 
-        ///<summary>
+        /// <summary>
         /// Shows the current settings of the config file
-        ///</summary>
+        /// </summary>
         public SettingsWindow(ConfigSettings config)
         {
             InitializeComponent();
@@ -38,9 +38,9 @@ namespace cooperative_whiteboard
             FBD.Dispose();
         }
 
-        ///<summary>
+        /// <summary>
         /// Writes the settings to the config file at once
-        ///</summary>
+        /// </summary>
         private void OK_button_Click(object sender, EventArgs e)
         {
             stored_config.SetLocalServerPort((Int32)Port_updown.Value);
