@@ -199,7 +199,7 @@ namespace cooperative_whiteboard.Tests
         [Fact]
         public void Help_menu_shows_the_about_box_and_the_hosting_port()
         {
-            StandaloneUI window = Start(config => { });
+            StandaloneUI window = Start(config => config.SetLocalServerPort(12600));
             List<string> messages = new List<string>();
             try
             {
@@ -217,7 +217,7 @@ namespace cooperative_whiteboard.Tests
                 {
                     Helpers.Item(window, "serverPortsToolStripMenuItem").PerformClick();
                 }
-                Assert.Contains("12543", Assert.Single(messages));
+                Assert.EndsWith("12600", Assert.Single(messages));
             }
             finally
             {

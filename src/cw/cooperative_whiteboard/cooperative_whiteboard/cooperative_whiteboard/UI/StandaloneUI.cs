@@ -678,7 +678,7 @@ namespace cooperative_whiteboard
 
         private void serverPortsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            MessageBox.Show("Please make sure the following port is open in/forwarded to your pc when hosting:\n   " + stored_config.DefaultPort(), "Server Ports", MessageBoxButtons.OK);
+            MessageBox.Show("Please make sure the following port is open in/forwarded to your pc when hosting:\n   " + stored_config.LocalServerPort(), "Server Ports", MessageBoxButtons.OK);
         }
 
         private void Settings_button_Click(object sender, EventArgs e)
