@@ -95,6 +95,45 @@ namespace cooperative_whiteboard.Tests
             }
         }
 
+        [Fact]
+        public void Host_joins_a_packet_split_over_two_reads_and_drops_a_client_whose_connection_resets()
+        {
+            ushort port = Helpers.FreePort();
+            int lost = 0;
+            var callbacks = Helpers.Callbacks();
+            callbacks.disconnected = param => lost++;
+            var map = Helpers.NewMap(out var pb);
+            HostSession host = Helpers.Host(map, port, callbacks);
+            try
+            {
+                using (TcpClient client = new TcpClient("127.0.0.1", port))
+                {
+                    client.NoDelay = true;
+                    NetworkStream stream = client.GetStream();
+                    Read(stream);
+
+                    CW_RemoteData packet = new CW_RemoteData();
+                    packet.command = CW_Command.CW_DrawStroke;
+                    packet.SetData(Helpers.Stroke(2, 10, 20, 30, 40).ToString());
+                    packet.CalculateChecksum();
+                    byte[] raw = packet.toRawByte();
+                    //The first read ends inside the data, so alone it fails its checksum
+                    stream.Write(raw, 0, 30);
+                    System.Threading.Thread.Sleep(300);
+                    stream.Write(raw, 30, raw.Length - 30);
+                    Helpers.WaitFor(() => map.ToString().Contains("<S:2,"));
+
+                    client.Client.LingerState = new LingerOption(true, 0);
+                    client.Client.Close();
+                }
+                Helpers.WaitFor(() => lost == 1);
+            }
+            finally
+            {
+                Helpers.Close(host);
+            }
+        }
+
         static byte[] Packet(CW_Command command)
         {
             CW_RemoteData packet = new CW_RemoteData();

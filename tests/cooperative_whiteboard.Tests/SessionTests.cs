@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
 using cooperative_whiteboard.remote_comms;
 using Xunit;
 
@@ -15,6 +17,8 @@ namespace cooperative_whiteboard.Tests
             var host_map = Helpers.NewMap(out var host_pb);
             host_map.PushStroke(Helpers.Stroke(1, 1, 1, 2, 2));
             host_map.PushStroke(Helpers.Stroke(2, 3, 3, 4, 4));
+            //A board wider than three hex digits, as a wide image zoomed in
+            host_pb.Width = 4200;
             HostSession host = Helpers.Host(host_map, port, Helpers.Callbacks());
             var client_map = Helpers.NewMap(out var client_pb);
             ClientSession client = Helpers.Client(client_map, port, Helpers.Callbacks());
@@ -50,9 +54,22 @@ namespace cooperative_whiteboard.Tests
             {
                 Helpers.WaitFor(() => joined == 2);
 
-                var s = Helpers.Stroke(4, 5, 6, 70, 80);
+                //Dragged past the left edge and far to the right of a wide image
+                var s = Helpers.Stroke(4, -5, 6, 4100, 80);
                 client1.SendStroke(s);
                 Helpers.WaitFor(() => host_map.ToString().Contains(s.ToString()) && map2.ToString().Contains(s.ToString()));
+
+                //A client and the host draw at once
+                Thread drawing = new Thread(() =>
+                {
+                    for (int i = 0; i < 200; i++)
+                        client1.SendStroke(Helpers.Stroke(1, i, i, 9, 9));
+                });
+                drawing.Start();
+                for (int i = 0; i < 200; i++)
+                    host.SendStroke(Helpers.Stroke(2, i, i, 9, 9));
+                drawing.Join();
+                Helpers.WaitFor(() => Regex.Matches(map2.ToString(), "<S:1,").Count == 200 && Regex.Matches(map2.ToString(), "<S:2,").Count == 200);
             }
             finally
             {

@@ -156,6 +156,16 @@ namespace cooperative_whiteboard.Tests
                 host.SendFileInfo(Helpers.Info(unknown));
                 Helpers.WaitFor(() => pb.Size == new Size(41, 29));
                 Assert.Single(messages);
+
+                //A port that is no number is refused, and the connection stays
+                answers.Dispose();
+                using (Helpers.AnswerDialogs(window, null, messages, "OK"))
+                {
+                    Helpers.Item(window, "IPAdress_TB").Text = "127.0.0.1:port";
+                    Helpers.Item(window, "ConnectButton").PerformClick();
+                }
+                Assert.Equal("Could not connect to server", messages.Last());
+                Assert.Equal("Connected", Status(window, "Status_label"));
             }
             finally
             {

@@ -103,7 +103,10 @@ namespace cooperative_whiteboard.data
         public void Clear()
         {
             current_stroke = null;
-            strokes.Clear();
+            lock (strokes)
+            {
+                strokes.Clear();
+            }
             Refresh();
         }
 
@@ -150,37 +153,40 @@ namespace cooperative_whiteboard.data
                 pb_width = pb.Width;
             }
 
-            foreach (var drawing in strokes)
+            lock (strokes)
             {
-                Brush mybrush = new SolidBrush(stroke.NumberToColor(drawing.color));
-
-                Pen mypen = new Pen(mybrush, 3);
-
-                Point last = new Point();
-
-                if (!drawing.drawlines)
+                foreach (var drawing in strokes)
                 {
-                    mypen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
-                }
+                    Brush mybrush = new SolidBrush(stroke.NumberToColor(drawing.color));
 
-                Point last2 = new Point();
-                foreach (var point in drawing.points)
-                {
-                    last2 = last;
-                    last = point;
-                    if (!last2.IsEmpty)
+                    Pen mypen = new Pen(mybrush, 3);
+
+                    Point last = new Point();
+
+                    if (!drawing.drawlines)
                     {
-                        int x1 = Convert.ToInt32(last2.X * (zmLevel / 100.0));
-                        int x2 = Convert.ToInt32(last.X* (zmLevel / 100.0));
-                        int y1 = Convert.ToInt32(last2.Y * (zmLevel / 100.0));
-                        int y2 = Convert.ToInt32(last.Y * (zmLevel / 100.0));
-                        g.DrawLine(mypen, x1, y1, x2, y2);
+                        mypen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     }
-                }
-                if (drawing.endmark)
-                {
-                    g.FillEllipse(mybrush, Convert.ToInt32(last.X * (zmLevel / 100.0)) - 5,
-                                           Convert.ToInt32(last.Y * (zmLevel / 100.0)) - 5, 10, 10);
+
+                    Point last2 = new Point();
+                    foreach (var point in drawing.points)
+                    {
+                        last2 = last;
+                        last = point;
+                        if (!last2.IsEmpty)
+                        {
+                            int x1 = Convert.ToInt32(last2.X * (zmLevel / 100.0));
+                            int x2 = Convert.ToInt32(last.X* (zmLevel / 100.0));
+                            int y1 = Convert.ToInt32(last2.Y * (zmLevel / 100.0));
+                            int y2 = Convert.ToInt32(last.Y * (zmLevel / 100.0));
+                            g.DrawLine(mypen, x1, y1, x2, y2);
+                        }
+                    }
+                    if (drawing.endmark)
+                    {
+                        g.FillEllipse(mybrush, Convert.ToInt32(last.X * (zmLevel / 100.0)) - 5,
+                                               Convert.ToInt32(last.Y * (zmLevel / 100.0)) - 5, 10, 10);
+                    }
                 }
             }
         }
@@ -236,7 +242,10 @@ namespace cooperative_whiteboard.data
             // perform additional compression before adding to stroke stack
             current_stroke.Compress();
 
-            strokes.Push(current_stroke);
+            lock (strokes)
+            {
+                strokes.Push(current_stroke);
+            }
 
             last_stroke = current_stroke;    
 
@@ -249,17 +258,23 @@ namespace cooperative_whiteboard.data
         {
             if (!Object.Equals(s, last_stroke))
             {
-                strokes.Push(s);
+                lock (strokes)
+                {
+                    strokes.Push(s);
+                }
             }
         }
 
         public void PopStroke()
         {
-            if (strokes.Count > 0)
+            lock (strokes)
             {
-                strokes.Pop();
+                if (strokes.Count > 0)
+                {
+                    strokes.Pop();
 
-                Refresh();
+                    Refresh();
+                }
             }
         }
 
@@ -281,9 +296,12 @@ namespace cooperative_whiteboard.data
             result.AppendFormat("<wb:{0},{1};", 
                 pb.Size.Width.ToString("X3"), 
                 pb.Size.Height.ToString("X3"));
-            foreach (var str in strokes.Reverse())
+            lock (strokes)
             {
-                result.Append(str.ToString());
+                foreach (var str in strokes.Reverse())
+                {
+                    result.Append(str.ToString());
+                }
             }
             result.Append(":wb>");
 
@@ -292,7 +310,7 @@ namespace cooperative_whiteboard.data
 
         public void PopulateFromString(String data)
         {
-            String expression = @"<wb:([0-9a-f]{3}),([0-9a-f]{3});(.*):wb>";
+            String expression = @"<wb:([0-9a-f]{3,8}),([0-9a-f]{3,8});(.*):wb>";
 
             Regex regex = new Regex(expression, RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
@@ -316,11 +334,14 @@ namespace cooperative_whiteboard.data
 
             Match n = regex.Match(m.Groups[3].Value);
             
-            while(n.Success)
-            {               
-                strokes.Push(new stroke(n.Value));
+            lock (strokes)
+            {
+                while(n.Success)
+                {               
+                    strokes.Push(new stroke(n.Value));
                 
-                n = n.NextMatch();
+                    n = n.NextMatch();
+                }
             }
 
             Refresh();
@@ -343,9 +364,12 @@ namespace cooperative_whiteboard.data
             xmlData.Add(new XAttribute("Height", pb.Size.Height));
             xmlData.Add(new XAttribute("IMG_filename", pic));
 
-            foreach (var stroke in strokes.Reverse())
+            lock (strokes)
             {
-                xmlData.Add(stroke.ToXML());
+                foreach (var stroke in strokes.Reverse())
+                {
+                    xmlData.Add(stroke.ToXML());
+                }
             }
             return xmlData;
         }
@@ -366,9 +390,12 @@ namespace cooperative_whiteboard.data
             {
                 SetPicture(pic);
             }
-            foreach (XElement stroke in data.Elements())
+            lock (strokes)
             {
-                strokes.Push(new stroke(stroke));
+                foreach (XElement stroke in data.Elements())
+                {
+                    strokes.Push(new stroke(stroke));
+                }
             }
             Refresh();
         }

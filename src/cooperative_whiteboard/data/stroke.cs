@@ -43,7 +43,7 @@ namespace cooperative_whiteboard.data
 
             //<S:0,1,1_ab1,cd3;000,005;:S>
             String expression = @"<S:(\d)+,(\d)+,(\d)+_(.*):S>";
-            String point_expression = @"([0-9a-f]{3}),([0-9a-f]{3});";
+            String point_expression = @"([0-9a-f]{3,8}),([0-9a-f]{3,8});";
 
             Regex regex = new Regex(expression, RegexOptions.IgnoreCase | RegexOptions.Compiled);
             Regex regex_points = new Regex(point_expression, RegexOptions.IgnoreCase | RegexOptions.Compiled);

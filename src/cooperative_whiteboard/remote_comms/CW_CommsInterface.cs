@@ -150,7 +150,33 @@ namespace cooperative_whiteboard.remote_comms
             {
                 destination = (SocketStatus)ar.AsyncState;
 
-                destination.socket.EndReceive(ar);
+                int received = 0;
+                try
+                {
+                    received = destination.socket.EndReceive(ar);
+                }
+                catch (SocketException e)
+                {
+                    Console.WriteLine(e.ToString());
+                }
+
+                if (received == 0)
+                {
+                    //A closed or reset connection reads as CW_NONE, which disconnects
+                    destination.receivebuffer = new byte[BufferSize];
+                }
+                else if ((destination.received_bytes += received) < BufferSize)
+                {
+                    //TCP may split a packet: receive the rest of it before reading it
+                    destination.socket.BeginReceive(destination.receivebuffer,
+                            destination.received_bytes,
+                            BufferSize - destination.received_bytes,
+                            SocketFlags.None,
+                            new AsyncCallback(DataReceived),
+                            destination);
+                    return;
+                }
+                destination.received_bytes = 0;
 
                 lock (this)
                 {

@@ -16,6 +16,7 @@ namespace cooperative_whiteboard.remote_comms
         public long id;                 //ID for the socket
         public long index;              //Tells us where the host is at in the file transfer for that client
         public byte[] receivebuffer;
+        public int received_bytes;      //How much of the packet in receivebuffer has arrived
         public Socket socket;
         public bool inTransfer;         //Indicates active file transfer
         public long prev_index;         //Position of the file chunk sent most recently
@@ -107,15 +108,18 @@ namespace cooperative_whiteboard.remote_comms
             message.command = CW_Command.CW_Disconnect;
 
             //Send a message for each client we are connected to and disconnect/dispose of the socket
-            foreach (SocketStatus status in client_state_table)
+            lock (client_state_table)
             {
-                if (status.socket != null)
+                foreach (SocketStatus status in client_state_table)
                 {
-                    SendData(status, message);
+                    if (status.socket != null)
+                    {
+                        SendData(status, message);
 
-                    status.socket.Disconnect(false);
-                    status.socket.Dispose();
-                    status.socket = null;
+                        status.socket.Disconnect(false);
+                        status.socket.Dispose();
+                        status.socket = null;
+                    }
                 }
             }
 
@@ -187,8 +191,11 @@ namespace cooperative_whiteboard.remote_comms
         public override bool SendSync()
         {
             bool result = true;
-            foreach (SocketStatus client in client_state_table)
-                result = result && SyncClient(client);
+            lock (client_state_table)
+            {
+                foreach (SocketStatus client in client_state_table)
+                    result &= SyncClient(client);
+            }
 
             return result;
         }
@@ -201,8 +208,11 @@ namespace cooperative_whiteboard.remote_comms
         private bool SendDataAll(CW_RemoteData data)
         {
             bool result = true;
-            foreach (SocketStatus client in client_state_table)
-                result = result && SendData(client, data);
+            lock (client_state_table)
+            {
+                foreach (SocketStatus client in client_state_table)
+                    result &= SendData(client, data);
+            }
 
             return result;
         }
@@ -284,9 +294,12 @@ namespace cooperative_whiteboard.remote_comms
             if (send_to_all)
             {
                 //Disable all message callbacks except the one we received from the client
-                client_state_table.Remove(source);
-                SendDataAll(received_data);
-                client_state_table.Add(source);
+                lock (client_state_table)
+                {
+                    client_state_table.Remove(source);
+                    SendDataAll(received_data);
+                    client_state_table.Add(source);
+                }
             }
         }
 
@@ -298,7 +311,10 @@ namespace cooperative_whiteboard.remote_comms
         {
             CancelFileTransfer(source);
 
-            client_state_table.Remove(source);
+            lock (client_state_table)
+            {
+                client_state_table.Remove(source);
+            }
         }
 
         /// <summary>
@@ -367,21 +383,22 @@ namespace cooperative_whiteboard.remote_comms
         /// <returns></returns>
         private bool SendFileChunk(SocketStatus source)
         {
-            //No file has been loaded yet, so there is nothing to send
-            if (bigbuffer == null)
-                return false;
-
-            //If we have reached the end of the file, send a "transfer complete" packet instead of a file chunk
-            CW_RemoteData message = new CW_RemoteData();
-            if (source.index >= bigbuffer.Length)
+            //Lock, as SendFileInfo closes and replaces bigbuffer
+            lock (streamlock)
             {
-                message.command = CW_Command.CW_FileTransferComplete;
-                source.inTransfer = false;
-                return SendData(source, message);
-            }
+                //No file has been loaded yet, so there is nothing to send
+                if (bigbuffer == null)
+                    return false;
 
-            lock (this)
-            {
+                //If we have reached the end of the file, send a "transfer complete" packet instead of a file chunk
+                CW_RemoteData message = new CW_RemoteData();
+                if (source.index >= bigbuffer.Length)
+                {
+                    message.command = CW_Command.CW_FileTransferComplete;
+                    source.inTransfer = false;
+                    return SendData(source, message);
+                }
+
                 //Set up a message with a file chunk, prepare appropriate values
                 source.inTransfer = true;
                 byte[] chunk = new byte[4068];
@@ -391,8 +408,8 @@ namespace cooperative_whiteboard.remote_comms
                 message.command = CW_Command.CW_FileChunk;
                 message.SetData(chunk);
 
-            }//lock(this)
-            return SendData(source, message);
+                return SendData(source, message);
+            }//Unlock
         }
 
         /// <summary>
@@ -416,8 +433,11 @@ namespace cooperative_whiteboard.remote_comms
         /// </summary>
         private void CancelAllFileTransfers()
         {
-            foreach (SocketStatus status in client_state_table)
-                CancelFileTransfer(status);
+            lock (client_state_table)
+            {
+                foreach (SocketStatus status in client_state_table)
+                    CancelFileTransfer(status);
+            }
         }
 
         /// <summary>
@@ -432,7 +452,10 @@ namespace cooperative_whiteboard.remote_comms
                 SocketStatus status = new SocketStatus();
                 status.socket = socket_status.socket.EndAccept(ar);
                 status.id = socketid++;
-                client_state_table.Add(status);
+                lock (client_state_table)
+                {
+                    client_state_table.Add(status);
+                }
 
                 //Display the new client connected
                 if (statecallbacks.client_connected != null)

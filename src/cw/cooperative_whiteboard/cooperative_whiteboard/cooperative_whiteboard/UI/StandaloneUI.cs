@@ -374,7 +374,11 @@ namespace cooperative_whiteboard
                 string[] ip_and_port = IPAdress_TB.Text.Split(':');
 
                 remote_IP = ip_and_port[0];
-                port = Convert.ToUInt16(ip_and_port[1]);
+                if (!ushort.TryParse(ip_and_port[1], out port))
+                {
+                    MessageBox.Show("Could not connect to server", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
             }
 
             Status_progress_bar.Value = min_zoom;
