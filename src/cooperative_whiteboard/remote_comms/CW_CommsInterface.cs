@@ -8,7 +8,7 @@ namespace cooperative_whiteboard.remote_comms
 {
     abstract class CW_CommsInterface: IDisposable
     {
-        protected const int CurrrentVersion = 1;
+        protected const int CurrentVersion = 1;
         protected const int BufferSize = 4096;
         protected AddressFamily ip_family = AddressFamily.InterNetwork;
         protected ProtocolType ip_protocol = ProtocolType.Tcp;
