@@ -84,7 +84,7 @@ namespace cooperative_whiteboard
             System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
             FileInfo FI = new FileInfo(filename);
 
-            using (Stream file_stream = System.IO.File.OpenRead(filename))
+            using (Stream file_stream = File.OpenRead(filename))
             {
                 md5.ComputeHash(file_stream);
             }
@@ -122,7 +122,7 @@ namespace cooperative_whiteboard
 
             if (change_de_zoom)
             {
-                zoomLabelx.Text = Convert.ToString((double)zmLevel / (double)(100));
+                zoomLabelx.Text = Convert.ToString(zmLevel / 100.0);
                 map_area.Zoom(zmLevel);
             }
         }
@@ -676,7 +676,7 @@ namespace cooperative_whiteboard
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            cooperative_whiteboard.data.AboutForm about = new cooperative_whiteboard.data.AboutForm();
+            AboutForm about = new AboutForm();
             about.Show(this);
         }
 

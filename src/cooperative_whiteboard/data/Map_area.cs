@@ -165,7 +165,7 @@ namespace cooperative_whiteboard.data
 
                     if (!drawing.drawlines)
                     {
-                        mypen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+                        mypen.DashStyle = DashStyle.Dot;
                     }
 
                     Point last2 = new Point();
@@ -232,9 +232,7 @@ namespace cooperative_whiteboard.data
                                             X, Y, x1, y1, zmLevel);
             current_stroke.points.Add(new Point(x1, y1));
 
-            Graphics tempG;
-            tempG = pb.CreateGraphics();
-            tempG.FillEllipse(new SolidBrush(stroke.NumberToColor(current_stroke.color)), X, Y, 5, 5);
+            pb.CreateGraphics().FillEllipse(new SolidBrush(stroke.NumberToColor(current_stroke.color)), X, Y, 5, 5);
         }
 
         public void EndStroke()
@@ -385,7 +383,7 @@ namespace cooperative_whiteboard.data
             pb_height = pb.Size.Height;
             pb_width = pb.Size.Width;
 
-            String pic = Convert.ToString(data.Attribute("IMG_filename").Value);
+            String pic = data.Attribute("IMG_filename").Value;
             if (!String.IsNullOrEmpty(pic))
             {
                 SetPicture(pic);

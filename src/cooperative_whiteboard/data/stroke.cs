@@ -53,7 +53,7 @@ namespace cooperative_whiteboard.data
             if (!m.Success)
             {
                 m = regex.Match("<S:" + init_data + ":S>");
-                if (false == m.Success)
+                if (!m.Success)
                 {
                     return;
                 }

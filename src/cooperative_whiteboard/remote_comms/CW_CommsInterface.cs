@@ -50,8 +50,7 @@ namespace cooperative_whiteboard.remote_comms
 
         protected Socket CreateSocket()
         {
-            Socket temp = new Socket(ip_family, SocketType.Stream, ip_protocol);
-            return temp;
+            return new Socket(ip_family, SocketType.Stream, ip_protocol);
         }
 
         protected Boolean ConnectSocket(Socket destination, IPAddress ipaddress, ushort port)
