@@ -381,7 +381,7 @@ namespace cooperative_whiteboard
                 }
             }
 
-            Status_progress_bar.Value = min_zoom;
+            Status_progress_bar.Value = 50;
             ConnectRemote(remote_IP, port,"Conecting");
             
         }
