@@ -70,7 +70,15 @@ namespace cooperative_whiteboard.data
 
         public void Refresh()
         {            
-            pb.Invalidate();
+            //Network threads refresh too, and only the picture box's own thread may change it
+            if (pb.InvokeRequired)
+            {
+                pb.BeginInvoke(new MethodInvoker(pb.Invalidate));
+            }
+            else
+            {
+                pb.Invalidate();
+            }
         }
 
         public String Picture()
